@@ -16,7 +16,7 @@ public class BillingControllerCustom : BillingController
         base.OnClickExecute ();
     }
     
-    public override void Success (Cross.JsonOperation jo)
+    public override void Success (ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
     {
         // Fixed grant per product; a life purchase adds a full chanceMax on top of current lives,
         // so it can exceed the cap. Unlisted products grant nothing but still save.
@@ -50,11 +50,11 @@ public class BillingControllerCustom : BillingController
         SaveData.instance.Save ();
     }
     
-    public override void Failure (Cross.JsonOperation jo)
+    public override void Failure (ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
     {
     }
     
-    public override void Finally (Cross.JsonOperation jo)
+    public override void Finally (ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
     {
     }
 }

@@ -41,8 +41,8 @@ public class MainManager : MonoBehaviour
         // LoadIncentiveFlagSuccess sees the previous count unless the reply arrives later.
         OpenInformationDialog (0);
 
-        // Fires only when loginTotal is exactly 1 at this point, i.e. before InitUserLogin
-        // increments it.
+        // Fires only when loginTotal is exactly 0 at this point, i.e. on the first launch,
+        // before InitUserLogin increments it.
         InitFirstLogin ();
         InitUserLogin ();
 
@@ -408,7 +408,7 @@ public class MainManager : MonoBehaviour
     
     void InitFirstLogin ()
     {
-        if (SaveData.instance.data.loginTotal == 1) 
+        if (SaveData.instance.data.loginTotal == 0) 
         {
             firstLoginOperation = JsonManager.Create (
                 "https://server.example/dropfactoryweb/rest/history/insertUserAction",
@@ -733,10 +733,10 @@ public class MainManager : MonoBehaviour
         // Scheduled only when notifications are not turned off and lives are below the cap.
         if (parameter != null
             && !SaveData.instance.data.notificationFlag
-            && SaveData.instance.data.chancePoint + SaveData.instance.data.addChance < SaveData.instance.chanceMax)
+            && SaveData.instance.data.chancePoint < SaveData.instance.chanceMax + SaveData.instance.data.addChance)
 		{
             // Delay in ms is whole intervals still missing plus the running timer. Example: cap 5,
-            // 2 lives, addChance 0, 600 s interval, 100 s left: (5-2+0-1)*600+100 = 1300 s =
+            // 4 lives, addChance 2, 600 s interval, 100 s left: (5-4+2-1)*600+100 = 1300 s =
             // 1,300,000 ms.
             var when = 
                 (long)((SaveData.instance.chanceMax - SaveData.instance.data.chancePoint + SaveData.instance.data.addChance - 1) * SaveData.instance.addChanceTime + SaveData.instance.data.addChanceTimer) * 1000L;

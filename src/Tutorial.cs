@@ -345,7 +345,7 @@ public class Tutorial : MonoBehaviour
         InitUpdateTutorial001_02();
         updateFunc = UpdateTutorial001_02;
 
-        stageModeManager.clearCallMethodList.Add(new CallMethod(gameObject, "FinishStage002", ""));
+        stageModeManager.clearCallMethodList.Add(new CallMethod(gameObject, "FinishTutorial002", ""));
     }
 
     void FinishTutorial002()

@@ -14,7 +14,7 @@ public class Utility : Singleton<Utility>
     /// <summary>
     /// 広告IDを取得します
     /// </summary>
-    public static string AdvertisingId { get { return UserData.DeviceModel; } }
+    public static string AdvertisingId { get { return UserData.AdvertisingId; } }
 
     /// <summary>
     /// デバイスIDを取得します

@@ -34,9 +34,9 @@ namespace JALNEDOR
 
 		    List<Permission> requestPermissions = new List<Permission>(permissions);
             // Removes duplicates while keeping first occurrences. Scanning j downward keeps
-            // indices valid after RemoveAt. Example: [A,B,A,C,B] becomes [A,B,C]. The cached
-            // length is safe because removals only happen after i.
-            for (int i = 0, length = requestPermissions.Count; i < length; i++)
+            // indices valid after RemoveAt. Example: [A,B,A,C,B] becomes [A,B,C]. The count is
+            // read on each pass, so i stays inside the shrunk list.
+            for (int i = 0; i < requestPermissions.Count; i++)
 		    {
 				for (int j = requestPermissions.Count - 1; j > i; j--)
 			    {
@@ -113,13 +113,12 @@ namespace JALNEDOR
 				}
 				
 				string permission = splitPermissionResult[0];
-				// TryParse sets grantResult to 0 on failure, so an unparsable code would count as
-				// granted. The -1 default only covers a missing code.
+				// A missing or unparsable code stays -1, refused.
 				int grantResult = -1;
 				
-				if (splitPermissionResult.Length > 1)
+				if (splitPermissionResult.Length > 1 && !int.TryParse(splitPermissionResult[1], out grantResult))
 				{
-					int.TryParse(splitPermissionResult[1], out grantResult);
+					grantResult = -1;
 				}
 				
 				if (grantResult == 0)

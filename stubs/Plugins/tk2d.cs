@@ -1,0 +1,2 @@
+// Stand-in for the tk2d sprite plug-in's collection data, which ISpriteCollectionForceBuild names.
+public class tk2dSpriteCollectionData { }
