@@ -201,34 +201,22 @@ public class BlockManager : MonoBehaviour
         return block;
     }
 
+    // The sprites of the kinds other than Normal, whose sprite is named by its colour.
+    private static readonly Dictionary<Type, string> spriteNames = new Dictionary<Type, string>
+    {
+        { Type.SameColorRelease, "block_19_1" },
+        { Type.Slow, "block_21_1" },
+        { Type.Bomb, "block_16_1" },
+        { Type.CrossRelease, "block_14_1" },
+        { Type.Item, "item" },
+        { Type.Enemy, "enemy" },
+    };
+
     private static void SetType(Block block, Type type, int blockColor)
     {
         block.type = type;
         block.blockColor = blockColor;
-        switch (type)
-        {
-        case Type.Normal:
-            block.sprite.spriteName = "block_" + blockColor;
-            break;
-        case Type.SameColorRelease:
-            block.sprite.spriteName = "block_19_1";
-            break;
-        case Type.Slow:
-            block.sprite.spriteName = "block_21_1";
-            break;
-        case Type.Bomb:
-            block.sprite.spriteName = "block_16_1";
-            break;
-        case Type.CrossRelease:
-            block.sprite.spriteName = "block_14_1";
-            break;
-        case Type.Item:
-            block.sprite.spriteName = "item";
-            break;
-        case Type.Enemy:
-            block.sprite.spriteName = "enemy";
-            break;
-        }
+        block.sprite.spriteName = type == Type.Normal ? "block_" + blockColor : spriteNames[type];
     }
 
     private static void SetPlateLife(Block block, int plateLife)
