@@ -1,7 +1,8 @@
 // Stand-in for the game engine's WWW and WWWForm: a real form POST over HttpClient.
 // The setting GAME_SERVER_URL (an environment variable such as http://127.0.0.1:5000) replaces the
 // scheme, host and port of every address, so that every request goes to the game-server stand-in
-// on this machine; the path stays.
+// on this machine; the path stays. Also AndroidJavaClass, which calls the device stand-ins in
+// stubs/Android by their Java class name.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
