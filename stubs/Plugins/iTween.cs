@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, easeOutBounce, easeInOutSine }
+    public enum EaseType { easeOutBounce }
 
     public static Hashtable Hash(params object[] args)
     {
