@@ -1,23 +1,9 @@
-using System;
 using UnityEngine;
 using Xunit;
 using Device = cross.android.DevicePlugin;
 
-public class DeviceTests : GameTest, IDisposable
+public class DeviceTests : GameTest
 {
-    readonly string model = Device.Model, language = Device.LanguageCountry, version = Device.VersionName, ad = Device.AdvertisingId;
-    readonly int code = Device.VersionCode;
-
-    void IDisposable.Dispose()
-    {
-        Device.Model = model;
-        Device.LanguageCountry = language;
-        Device.VersionName = version;
-        Device.AdvertisingId = ad;
-        Device.VersionCode = code;
-        Dispose();
-    }
-
     [Fact]
     public void UtilityReadsTheDevicesFacts()
     {

@@ -21,6 +21,11 @@ public abstract class GameTest : IDisposable
         cross.android.DevicePlugin.DeviceId = "device-1";
         cross.android.DevicePlugin.MacAddress = string.Empty;
         cross.android.DevicePlugin.SimCountry = "jp";
+        cross.android.DevicePlugin.LanguageCountry = string.Empty;
+        cross.android.DevicePlugin.Model = string.Empty;
+        cross.android.DevicePlugin.AdvertisingId = string.Empty;
+        cross.android.DevicePlugin.VersionName = string.Empty;
+        cross.android.DevicePlugin.VersionCode = 0;
         cross.android.NotificationPlugin.Scheduled.Clear();
         cross.android.BillingPlugin.SetPaid(false, null);
         FB.friends.Clear();
