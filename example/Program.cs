@@ -36,8 +36,9 @@ public static class Program
         Console.WriteLine("[example] start-up requests answered: " + answered + "; user_id " + SaveData.instance.data.user_id + ", ads " + main.adList?.adList.Length);
 
         main.ApplicationQuit();
-        Host.RunUntil(() => server.Requests("history/insertUserLogin").Count > 0);
-        Console.WriteLine("[example] quit: " + Host.HasQuit + "; saved logins " + SaveData.instance.data.loginTotal);
+        Console.WriteLine("[example] quitting, waiting for the reports; quit yet: " + Host.HasQuit);
+        Host.RunUntil(() => Host.HasQuit);
+        Console.WriteLine("[example] quit: " + Host.HasQuit + "; saved logins " + SaveData.instance.data.loginTotal + ", user_id " + SaveData.instance.data.user_id);
         return answered && Host.HasQuit ? 0 : 1;
     }
 

@@ -100,6 +100,7 @@ public class MainManager : MonoBehaviour
             startTime = (int)Time.realtimeSinceStartup;
             InitPlayTime ();
             InitChancePoint ();
+            InitStagePlayLockTimer ();
             // Clears reminders scheduled on pause; the refill loop has already caught up offline
             // time.
             InitNotification ();
@@ -143,7 +144,7 @@ public class MainManager : MonoBehaviour
         SaveUserLogin ();
         SetNotification ();
 
-        Application.Quit ();
+        StartCoroutine (Wait ());
     }
     
     public IEnumerator Wait()

@@ -102,6 +102,13 @@ public class LivesAndLockTests : GameTest
         data.playLockTimer = 2f;
         Host.Frame(3f);
         Assert.Equal((-1f, 110), (data.playLockTimer, data.playLockStage));
+
+        // 1800 s in the background come off the lock on resume.
+        data.playLockTimer = 5000f;
+        Host.Pause(true);
+        data.logoutTime -= 1800 * TimeSpan.TicksPerSecond;
+        Host.Pause(false);
+        Assert.Equal(3200f, data.playLockTimer);
     }
 
     [Fact]

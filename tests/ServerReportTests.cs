@@ -134,16 +134,24 @@ public class ServerReportTests : GameTest
     }
 
     [Fact]
-    public void ApplicationQuitSavesReportsAndQuits()
+    public void ApplicationQuitSavesReportsAndQuitsOnceAnswered()
     {
         var main = Launch();
         Host.Frame(4f);
         main.ApplicationQuit();
-        Assert.True(Host.HasQuit);
+        Assert.False(Host.HasQuit);
         Assert.Equal(4, Saved().playTime);
         Assert.NotEqual(0, Saved().logoutTime);
+        Assert.True(Host.RunUntil(() => Host.HasQuit));
         Assert.Equal("4", WaitFor("history/insertUserLogin")[0].fields["total_playtime"]);
         WaitFor("user/updateUserStatus", 2);
+
+        // With no server the failures clear the flags, and it still quits.
+        main = Launch();
+        server.Dispose();
+        main.ApplicationQuit();
+        Assert.False(Host.HasQuit);
+        Assert.True(Host.RunUntil(() => Host.HasQuit));
     }
 
     [Fact]
