@@ -15,7 +15,7 @@ public class BillingTests : GameTest
     {
         var billing = new GameObject("Billing").AddComponent<Probe>();
         billing.billingProductId = product;
-        billing.OnClickExecuteOnCode();
+        billing.SendMessage("OnClick");
         return billing;
     }
 
@@ -25,16 +25,16 @@ public class BillingTests : GameTest
         var save = NewSaveData();
         save.data.user_id = 7;
         cross.android.BillingPlugin.SetPaid(true, "120");
-        Buy(BillingProductId.diamond3);
+        Buy(BillingProductId.diamond5);
         var post = WaitFor("history/insertUserPurchase")[0].fields;
-        Assert.Equal("diamond3", post["productId"]);
+        Assert.Equal("diamond5", post["productId"]);
         Assert.Equal("7", post["userId"]);
         Assert.Equal("120", post["price"]);
         Assert.Equal("device-1", post["deviceId"]);
         Assert.StartsWith("ORDER.", post["orderId"]);
-        Assert.True(Host.RunUntil(() => save.data.diamondPoint == 12));
+        Assert.True(Host.RunUntil(() => save.data.diamondPoint == 60));
         Host.Reset();
-        Assert.Equal(12, NewSaveData().data.diamondPoint);
+        Assert.Equal(60, NewSaveData().data.diamondPoint);
     }
 
     [Fact]

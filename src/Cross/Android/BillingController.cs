@@ -37,6 +37,12 @@ namespace Cross.Android
             new AndroidJavaClass(PluginClass).CallStatic("purchase", gameObject.name, billingProductId.ToString());
         }
 
+        // NGUI's tap on the buy button.
+        private void OnClick()
+        {
+            OnClickExecute();
+        }
+
         // The store's answer with the order.
         private void OnPurchaseSucceeded(string orderJson)
         {
