@@ -7,7 +7,8 @@ using UnityEngine;
 /// The stage's board. Start builds it from the stage's layout in StageLayouts.txt and places the
 /// boosters chosen on the map. A trace of three or more same-coloured blocks, each next to the
 /// last, is released: the panels under it lose a life and new blocks take the places. The next
-/// frame the combo finishes, and a board with no panel left clears the stage.
+/// frame the combo finishes, and a board with no panel left clears the stage; one with no move
+/// left gives its Normal blocks new colours.
 /// </summary>
 public class BlockManager : MonoBehaviour
 {
@@ -105,6 +106,7 @@ public class BlockManager : MonoBehaviour
                 break;
             }
         }
+        startCreateBlocks.Clear();
         SaveData.instance.Save();
     }
 
@@ -128,11 +130,47 @@ public class BlockManager : MonoBehaviour
             {
                 if (blocks[y, x].plateLife > 0)
                 {
+                    // Not cleared: a board with no move left gives its Normal blocks new colours.
+                    while (!HasMove())
+                    {
+                        foreach (Block block in blocks)
+                        {
+                            if (block.type == Type.Normal)
+                            {
+                                SetType(block, Type.Normal, UnityEngine.Random.Range(0, ColorTotal));
+                            }
+                        }
+                    }
                     return;
                 }
             }
         }
         stageModeManager.Clear();
+    }
+
+    // A move is a Normal block with two Normal blocks of its colour among the eight around it.
+    private bool HasMove()
+    {
+        foreach (Block block in blocks)
+        {
+            int same = 0;
+            for (int y = Math.Max(0, block.indexY - 1); y <= Math.Min(blockTotalY - 1, block.indexY + 1); y++)
+            {
+                for (int x = Math.Max(0, block.indexX - 1); x <= Math.Min(blockTotalX - 1, block.indexX + 1); x++)
+                {
+                    Block other = blocks[y, x];
+                    if (other != block && other.type == Type.Normal && block.type == Type.Normal && other.blockColor == block.blockColor)
+                    {
+                        same++;
+                    }
+                }
+            }
+            if (same >= 2)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     // The rows of the stage's layout, or of "stage *" for a stage without its own.

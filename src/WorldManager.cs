@@ -21,17 +21,18 @@ public static class WorldManager
 
     public static Mode worldMode = Mode.Normal;
 
-    // -1 until the map picks a world.
-    private static int worldNumber = -1;
+    // The world of each mode, -1 until that mode's map picks one.
+    private static readonly Dictionary<Mode, int> worldNumbers = new Dictionary<Mode, int>();
 
     public static int GetWorldNumber()
     {
-        return worldNumber;
+        int number;
+        return worldNumbers.TryGetValue(worldMode, out number) ? number : -1;
     }
 
     public static void SetWorldNumber(int number)
     {
-        worldNumber = number;
+        worldNumbers[worldMode] = number;
     }
 
     public static int GetStageNumber()

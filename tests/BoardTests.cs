@@ -17,6 +17,28 @@ public class BoardTests : GameTest
         Assert.Equal(BlockManager.Type.Normal, board.blocks[0, 4].type);
         var data = NewSaveData().data;
         Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { data.rainbowPoint, data.slowPoint, data.bombPoint, data.crossPoint });
+
+        // The next stage, with nothing chosen, places and charges none again.
+        Object.Destroy(board.gameObject);
+        Assert.All(Blocks(Stage(3).blockManager), b => Assert.Equal(BlockManager.Type.Normal, b.type));
+        Assert.Equal(1, NewSaveData().data.bombPoint);
+    }
+
+    [Fact]
+    public void BoardWithNoMoveLeftGetsOneWhenItsComboFinishes()
+    {
+        NewSaveData();
+        var board = Stage(10).blockManager;
+        var b = board.blocks;
+        Trace(b[3, 0], b[3, 1], b[3, 2]);
+        // No block has a neighbour of its colour.
+        foreach (var block in Blocks(board)) block.blockColor = (block.indexX + 2 * block.indexY) % 5;
+        Host.Frame(0.1f);
+        Assert.Contains(Blocks(board), block => block.type == BlockManager.Type.Normal && Blocks(board).Count(n =>
+            n != block && n.type == block.type && n.blockColor == block.blockColor
+            && System.Math.Abs(n.indexX - block.indexX) <= 1 && System.Math.Abs(n.indexY - block.indexY) <= 1) >= 2);
+        Assert.Equal((BlockManager.Type.Enemy, BlockManager.Type.Enemy), (b[1, 1].type, b[1, 4].type));
+        Assert.Equal(1, b[3, 3].plateLife);
     }
 
     [Fact]

@@ -29,8 +29,12 @@ public abstract class GameTest : IDisposable
         cross.android.NotificationPlugin.Scheduled.Clear();
         cross.android.BillingPlugin.SetPaid(false, null);
         FB.friends.Clear();
+        foreach (WorldManager.Mode mode in Enum.GetValues(typeof(WorldManager.Mode)))
+        {
+            WorldManager.worldMode = mode;
+            WorldManager.SetWorldNumber(-1);
+        }
         WorldManager.worldMode = WorldManager.Mode.Normal;
-        WorldManager.SetWorldNumber(-1);
         StageData.stageNumber = 0;
         DifficultStageData.stageNumber = 0;
         BlockManager.startCreateBlocks.Clear();

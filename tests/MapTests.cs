@@ -9,13 +9,13 @@ public class MapTests : GameTest
     SaveData save;
     StageSelectManager map;
 
-    void Open(int cleared, int difficult = 0, int world = -1)
+    void Open(int cleared, int difficult = 0, int? world = -1)
     {
         if (map) Object.Destroy(map.gameObject);
         save = save ?? NewSaveData();
         save.data.stageStars = Enumerable.Repeat(2, cleared).ToList();
         save.stageStarsData.difficult = Enumerable.Repeat(3, difficult).ToList();
-        SetWorldNumber(world);
+        if (world.HasValue) SetWorldNumber(world.Value);
         StageSelectManager.firstFlag = true;
         map = MapScene.Build();
         Host.Frame(0.1f);
@@ -120,6 +120,17 @@ public class MapTests : GameTest
     [Fact]
     public void SwitchesSetWorldModeAndFirstFlag()
     {
+        // Each mode keeps its own world: Normal opens on world 1, Difficult on its world 0.
+        Open(137, 7);
+        Assert.Equal(("101", "200"), (map.stageIconsAll[0].name, map.stageIconsAll.Last().name));
+        map.SendMessage("SetDifficultWorld");
+        Open(137, 7, null);
+        Assert.Equal(("001", "100"), (map.stageIconsAll[0].name, map.stageIconsAll.Last().name));
+        Assert.Equal("009", map.stageIconsAll.First(i => i.lockIcon.gameObject.activeSelf).name);
+        map.SendMessage("SetDifficultWorld");
+        Open(137, 7, null);
+        Assert.Equal(("101", "200"), (map.stageIconsAll[0].name, map.stageIconsAll.Last().name));
+
         Open(200, world: 1);
         map.SendMessage("SetNextWorld");
         Assert.Equal(2, GetWorldNumber());
