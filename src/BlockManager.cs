@@ -153,13 +153,17 @@ public class BlockManager : MonoBehaviour
     {
         foreach (Block block in blocks)
         {
+            if (block.type != Type.Normal)
+            {
+                continue;
+            }
             int same = 0;
             for (int y = Math.Max(0, block.indexY - 1); y <= Math.Min(blockTotalY - 1, block.indexY + 1); y++)
             {
                 for (int x = Math.Max(0, block.indexX - 1); x <= Math.Min(blockTotalX - 1, block.indexX + 1); x++)
                 {
                     Block other = blocks[y, x];
-                    if (other != block && other.type == Type.Normal && block.type == Type.Normal && other.blockColor == block.blockColor)
+                    if (other != block && other.type == Type.Normal && other.blockColor == block.blockColor)
                     {
                         same++;
                     }
