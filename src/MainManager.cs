@@ -24,9 +24,9 @@ public class MainManager : MonoBehaviour
 	void Awake ()
 	{
 		// Runs before Start, so a duplicate manager is disabled and destroyed before any of its
-		// Init steps can run.
+		// Init steps can run; only the kept instance applies the debug flags.
 		InitInstance ();
-		InitDebug ();
+		if (instance == this) InitDebug ();
 	}
 	
 	void Start ()
@@ -89,8 +89,8 @@ public class MainManager : MonoBehaviour
         // and InitStagePlayLockTimer subtract time since logoutTime on resume.
         if (pause)
         {
-            SaveUserStatus ();
             SaveUserLogin ();
+            SaveUserStatus ();
             SetNotification ();
         }
         else
@@ -140,8 +140,8 @@ public class MainManager : MonoBehaviour
 
     public void ApplicationQuit()
     {
-        SaveUserStatus ();
         SaveUserLogin ();
+        SaveUserStatus ();
         SetNotification ();
 
         StartCoroutine (Wait ());
@@ -181,21 +181,20 @@ public class MainManager : MonoBehaviour
 
         operationList.Add (operation);
 
-        // Only the first enqueue starts immediately; it is removed once started, so later entries
-        // wait for JsonOperationFinish.
+        // Only the first enqueue starts immediately; it stays listed until it finishes, so later
+        // entries wait for JsonOperationFinish.
         if (operationList.Count == 1) 
         {
             operationList[0].Start ();
-            operationList.Remove (operationList[0]);
         }
     }
 
     void JsonOperationFinish ()
     {
+        operationList.Remove (operationList [0]);
         if (operationList.Count > 0) 
         {
             var operation = operationList [0];
-            operationList.Remove (operationList [0]);
             operation.Start ();
         }
     }

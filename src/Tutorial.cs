@@ -299,8 +299,8 @@ public class Tutorial : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs on every successful swap. It clears all hint depths and closes the window so the next
-    /// idle moment can pick a new hint.
+    /// Runs on every successful swap. It clears all hint and panel depths and closes the window so
+    /// the next idle moment can pick a new hint.
     /// </summary>
     void JudgeTimingTutorial001()
     {
@@ -309,6 +309,7 @@ public class Tutorial : MonoBehaviour
             for (int x = 0; x < blockManager.blockTotalX; ++x)
             {
                 blockManager.blocks[y, x].sprite.depth = 0;
+                blockManager.blocks[y, x].plateSprite.depth = -1;
             }
         }
 

@@ -41,8 +41,10 @@ public class BoardTests : GameTest
         Assert.Equal(1, b[3, 3].plateLife);
     }
 
-    [Fact]
-    public void StageOneHintsThenShowsThePanelStepAfterTwoCombos()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void StageOneHintsThenShowsThePanelStepAfterTwoCombos(bool swapFirst)
     {
         cross.android.DevicePlugin.SimCountry = "us";
         NewSaveData();
@@ -61,7 +63,11 @@ public class BoardTests : GameTest
         var panelled = Blocks(board).Where(b => b.plateLife > 0).ToList();
         Assert.Equal(3, panelled.Count);
         Assert.All(panelled, b => Assert.Equal((21, 20), (b.sprite.depth, b.plateSprite.depth)));
-        Host.Click();
+        // A swap before the click also puts the panels back behind their blocks.
+        var swap = Row(board, 2).Skip(3).ToArray();
+        foreach (var block in swap) block.blockColor = 0;
+        if (swapFirst) Trace(swap);
+        else Host.Click();
         Host.Frame(0.1f);
         Assert.False(tutorial.messageWindow.openFlag);
         Assert.All(panelled, b => Assert.Equal((0, -1), (b.sprite.depth, b.plateSprite.depth)));

@@ -47,7 +47,7 @@ namespace JALNEDOR
                 }
             }
 
-            AndroidJavaClass permissionManagerClass = new AndroidJavaClass("com.obveza.runtimepermissions.RuntimePermissions");
+            using AndroidJavaClass permissionManagerClass = new AndroidJavaClass("com.obveza.runtimepermissions.RuntimePermissions");
             // The plugin is called with the deduplicated list; its callbacks arrive on the *Root
             // methods below.
             permissionManagerClass.CallStatic("requestPermissions", useDialog, _instance.gameObject.name, title, message, button, PermissionExtentions.ToStringArray(requestPermissions));

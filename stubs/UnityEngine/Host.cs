@@ -18,6 +18,7 @@ namespace UnityEngine
         internal static readonly List<KeyValuePair<MonoBehaviour, IEnumerator>> coroutines = new List<KeyValuePair<MonoBehaviour, IEnumerator>>();
         internal static AsyncOperation loading;
         internal static string lastOpenedUrl;
+        internal static int frameCount;
 
         /// <summary>The code that builds each scene's objects, by scene name.</summary>
         public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -50,6 +51,7 @@ namespace UnityEngine
         /// Update, then every coroutine's next step.</summary>
         public static void Frame(float delta)
         {
+            frameCount++;
             Time.deltaTime = delta * Time.timeScale;
             Time.realtimeSinceStartup += delta;
 

@@ -25,6 +25,7 @@ namespace UnityEngine
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
         volatile bool done;
+        readonly int frame = Host.frameCount;
 
         public WWW(string url, WWWForm form)
         {
@@ -33,7 +34,8 @@ namespace UnityEngine
         }
 
         public string url { get; private set; }
-        public bool isDone { get { return done; } }
+        /// <summary>As in the engine, never in the frame that made the request.</summary>
+        public bool isDone { get { return done && Host.frameCount > frame; } }
         public string text { get; private set; }
         public string error { get; private set; }
 
@@ -66,8 +68,8 @@ namespace UnityEngine
     }
 
     /// <summary>Calls the static method of that name on the stand-in kept in stubs/ under the Java
-    /// class's name.</summary>
-    public class AndroidJavaClass
+    /// class's name; it holds no native reference, so Dispose has nothing to release.</summary>
+    public class AndroidJavaClass : IDisposable
     {
         readonly Type type;
 
@@ -75,6 +77,8 @@ namespace UnityEngine
         {
             type = typeof(AndroidJavaClass).Assembly.GetType(className, true);
         }
+
+        public void Dispose() { }
 
         public void CallStatic(string methodName, params object[] args) { Invoke(methodName, args); }
 
