@@ -541,32 +541,32 @@ public class MainManager : MonoBehaviour
             return;
         }
         
-        var attributie = incentiveFlag.incentive_list [attributeIndex];
+        var attribute = incentiveFlag.incentive_list [attributeIndex];
 
         // With intervalVolume 3 the dialog shows on logins 3, 6, 9 and so on; 0 or less disables
         // this filter.
-        if (attributie.intervalVolume > 0 && SaveData.instance.data.loginTotal % attributie.intervalVolume != 0) 
+        if (attribute.intervalVolume > 0 && SaveData.instance.data.loginTotal % attribute.intervalVolume != 0) 
         {
             return;
         }
 
         // isOneTimeOnly -1 means skip once the player has pressed OK for this id.
-        if (attributie.isOneTimeOnly == -1 && SaveData.instance.GetDialogOkIdList (attributie.id)) 
+        if (attribute.isOneTimeOnly == -1 && SaveData.instance.GetDialogOkIdList (attribute.id)) 
         {
             return;
         }
         
         // intervalType is compared with the count of stages that have stars, acting as a minimum
         // progress level.
-        if (attributie.intervalType > SaveData.instance.data.stageStars.Count)
+        if (attribute.intervalType > SaveData.instance.data.stageStars.Count)
         {
             return;
         }
         
-        informationDialogTitle.text = attributie.title;
-        informationDialog.text = attributie.message;
-        informationDialogPositiveLabel.text = attributie.textOk;
-        informationDialogNegativeLabel.text = attributie.textNg;
+        informationDialogTitle.text = attribute.title;
+        informationDialog.text = attribute.message;
+        informationDialogPositiveLabel.text = attribute.textOk;
+        informationDialogNegativeLabel.text = attribute.textNg;
 
         informationDialog.Open ();
     }
@@ -581,47 +581,47 @@ public class MainManager : MonoBehaviour
     {
         // Relies on attributeIndex from the last successful load; the dialog only opens after it
         // is set.
-        var attributie = incentiveFlag.incentive_list [attributeIndex];
+        var attribute = incentiveFlag.incentive_list [attributeIndex];
 
-        if (attributie.isOneTimeOnly == -1) 
+        if (attribute.isOneTimeOnly == -1) 
         {
-            SaveData.instance.SaveDialogOkIdList (attributie.id, true);
+            SaveData.instance.SaveDialogOkIdList (attribute.id, true);
         }
 
         // incentiveType is cast to the shop category enum; unknown values grant nothing, but the
         // URL still opens.
-        switch ((BuyDiamondWindow.Category)attributie.incentiveType) 
+        switch ((BuyDiamondWindow.Category)attribute.incentiveType) 
         {
         case BuyDiamondWindow.Category.ContinueTicket:
-            SaveData.instance.data.continuePoint += attributie.incentiveVolume;
+            SaveData.instance.data.continuePoint += attribute.incentiveVolume;
             break;
         case BuyDiamondWindow.Category.Hammer:
-            SaveData.instance.data.hammerPoint += attributie.incentiveVolume;
+            SaveData.instance.data.hammerPoint += attribute.incentiveVolume;
             break;
         case BuyDiamondWindow.Category.LifeUp:
-            SaveData.instance.data.chancePoint += attributie.incentiveVolume;
+            SaveData.instance.data.chancePoint += attribute.incentiveVolume;
             break;
         case BuyDiamondWindow.Category.Rainbow:
-            SaveData.instance.data.rainbowPoint += attributie.incentiveVolume;
+            SaveData.instance.data.rainbowPoint += attribute.incentiveVolume;
             break;
         case BuyDiamondWindow.Category.LifeLimitPlus:
-            SaveData.instance.data.addChance += attributie.incentiveVolume;
+            SaveData.instance.data.addChance += attribute.incentiveVolume;
             break;
         case BuyDiamondWindow.Category.Slow:
-            SaveData.instance.data.slowPoint += attributie.incentiveVolume;
+            SaveData.instance.data.slowPoint += attribute.incentiveVolume;
             break;
         case BuyDiamondWindow.Category.Bomb:
-            SaveData.instance.data.bombPoint += attributie.incentiveVolume;
+            SaveData.instance.data.bombPoint += attribute.incentiveVolume;
             break;
         case BuyDiamondWindow.Category.Cross:
-            SaveData.instance.data.crossPoint += attributie.incentiveVolume;
+            SaveData.instance.data.crossPoint += attribute.incentiveVolume;
             break;
         case BuyDiamondWindow.Category.Diamond:
-            SaveData.instance.data.diamondPoint += attributie.incentiveVolume;
+            SaveData.instance.data.diamondPoint += attribute.incentiveVolume;
             break;
         }
                 
-        Application.OpenURL (attributie.url);
+        Application.OpenURL (attribute.url);
     }
     
     void InformationDialogNeutral ()

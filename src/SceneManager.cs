@@ -14,7 +14,7 @@ public class SceneManager : MonoBehaviour
         /// <summary>
         /// Returns this entry's object only when its scene matches, otherwise null.
         /// </summary>
-        public GameObject IsChange (Scene scene)
+        public GameObject GetGameObject (Scene scene)
         {
             if (this.scene != scene)
             {
@@ -128,10 +128,10 @@ public class SceneManager : MonoBehaviour
         {
             if (sceneObject [i] != null)
             {
-                GameObject temp = sceneObject [i].IsChange (scene);
-                if (temp != null)
+                GameObject sceneRoot = sceneObject [i].GetGameObject (scene);
+                if (sceneRoot != null)
                 {
-                    ChangeSceneObject (temp);
+                    ChangeSceneObject (sceneRoot);
                     scene = sceneObject [i].scene;
                     break;
                 }

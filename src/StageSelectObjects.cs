@@ -68,24 +68,24 @@ public class StageSelectObjects : MonoBehaviour
 				
                 StageSelectManager stageSelectManager = (StageSelectManager)FindObjectOfType(typeof(StageSelectManager));
                 
-				StageIcon iconNumber = null;
+				StageIcon stageIcon = null;
 				for(int j = 0; j < stageSelectManager.stageIconsAll.Count; ++j)
 				{
 					// Stage icons are named with three-digit zero-padded numbers, such as "012".
 					if(stageSelectManager.stageIconsAll[j].name == stageNumber.ToString("000"))
 					{
-						iconNumber = stageSelectManager.stageIconsAll[j];
+						stageIcon = stageSelectManager.stageIconsAll[j];
 						break;
 					}
 				}
                 Debug.Log("AAAAAAAj2_");
                 // Friends past the last existing stage icon get no avatar.
-                if(iconNumber == null)continue;
+                if(stageIcon == null)continue;
 				Debug.Log("AAAAAAAk_");
                 MeshRenderer icon = Instantiate(FacebookWindow.instance.friendIndexList[i].icon) as MeshRenderer;
 				Debug.Log("AAAAAAAk1_" + icon);
-                icon.transform.parent = iconNumber.transform;
-                Debug.Log("AAAAAAAk2_" + iconNumber);
+                icon.transform.parent = stageIcon.transform;
+                Debug.Log("AAAAAAAk2_" + stageIcon);
 				icon.transform.localScale = new Vector3(75, 75, 1);
                 Debug.Log("AAAAAAAk3_");
                 // The large negative z places the avatar in front of the stage icon.

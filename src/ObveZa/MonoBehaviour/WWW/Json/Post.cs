@@ -72,7 +72,7 @@ namespace ObveZa.MonoBehaviour.WWW.Json
 		/// <summary>
 		/// The key string is spelled pruduct_id; it must stay as is to match the field name.
 		/// </summary>
-		public const string PruductId				= "pruduct_id";				//!param_str
+		public const string ProductId				= "pruduct_id";				//!param_str
 		public const string CashValue				= "cash_value";				//!param_str
 		public const string OrderNumber				= "order_number";			//!param_str
 
