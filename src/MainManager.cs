@@ -14,10 +14,7 @@ public class MainManager : MonoBehaviour
 {
 	public static AudioSource bgm = null;
 
-	public ///<summary>
-	///MainManager
-	///</summary>
-	static MainManager instance { get; private set; }
+	public static MainManager instance { get; private set; }
 	public AudioSource touchSound;
     public MessageWindow messageWindow;
 
@@ -194,8 +191,7 @@ public class MainManager : MonoBehaviour
         operationList.Remove (operationList [0]);
         if (operationList.Count > 0) 
         {
-            var operation = operationList [0];
-            operation.Start ();
+            operationList [0].Start ();
         }
     }
     //----------------------------------------------------------------
@@ -210,12 +206,12 @@ public class MainManager : MonoBehaviour
     public double playTimeTotal { get; private set; }
 
     /// <summary>
-    /// Replays offline time: ticks are 100 ns, so dividing by 10,000,000 gives seconds. Example: 25
+    /// Replays offline time: ticks divided by TimeSpan.TicksPerSecond give seconds. Example: 25
     /// minutes away with a 600 s refill and 100 s left grants 3 lives and leaves 300 s.
     /// </summary>
     void InitChancePoint ()
     {
-        SaveData.instance.data.addChanceTimer -= (DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / 10000000;
+        SaveData.instance.data.addChanceTimer -= (DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / TimeSpan.TicksPerSecond;
         while (SaveData.instance.data.addChanceTimer < 0) 
         {
             // The cap is chanceMax plus purchased addChance; at the cap the timer resets to a full
@@ -434,7 +430,7 @@ public class MainManager : MonoBehaviour
     {
         sendUserLogin = true;
         SaveData.instance.data.playTime += (int)Time.realtimeSinceStartup - startTime;
-        SaveData.instance.data.logoutTime = System.DateTime.Now.Ticks;
+        SaveData.instance.data.logoutTime = DateTime.Now.Ticks;
         SaveData.instance.Save ();
         userLoginOperation = JsonManager.Create (
             "https://server.example/dropfactoryweb/rest/history/insertUserLogin",
@@ -802,7 +798,7 @@ public class MainManager : MonoBehaviour
         {
             // Offline seconds come off the lock, but it is clamped to 1 so the unlock and its
             // report happen during play in Update.
-            SaveData.instance.data.playLockTimer -= (DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / 10000000;
+            SaveData.instance.data.playLockTimer -= (DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / TimeSpan.TicksPerSecond;
             if (SaveData.instance.data.playLockTimer <= 0) 
             {
                 SaveData.instance.data.playLockTimer = 1;
@@ -833,7 +829,7 @@ public class MainManager : MonoBehaviour
 
                 if (!MainManager.sendTimePlayUnlockFlag) 
                 {
-                    var operation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create (
+                    var operation = JsonManager.Create (
                             "https://server.example/dropfactoryweb/rest/history/insertUserAction"
                             , "device_id", Global.deviceId
                             , "action_state01", "" + SaveData.instance.data.stageStars.Count

@@ -80,7 +80,7 @@ public class StageSelectManager : MonoBehaviour
         vecTemp.x = Screen.width * 1.5f;
         // The drag area's height grows with templates × total icons / 100. For example, 5
         // templates and 100 icons add 5 × copyOffsetY.
-        vecTemp.y += copyOffsetY * ((float)stageIcons.Count * ((float)stageIconsAll.Count / 100f));
+        vecTemp.y += copyOffsetY * (stageIcons.Count * (stageIconsAll.Count / 100f));
         cameraDragCollider.transform.localScale = vecTemp;
         // Looks up the focused stage's icon by its three-digit name. If the icon is not in this
         // world, the camera stays where it is.
@@ -189,7 +189,7 @@ public class StageSelectManager : MonoBehaviour
         }
         for (int i = 0; i < shopLifeLimitPlusText.Count; i++)
         {
-            shopLifeLimitPlusText[i].text = "x" + ((SaveData.instance.chanceMax + SaveData.instance.data.addChance));
+            shopLifeLimitPlusText[i].text = "x" + (SaveData.instance.chanceMax + SaveData.instance.data.addChance);
         }
         for (int i = 0; i < shopSlowText.Count; i++)
         {
@@ -823,7 +823,7 @@ public class StageSelectManager : MonoBehaviour
         // Each unlock stage grants one free item of the new kind before the window shows it.
         switch (stageNum)
         {
-            case 20:
+            case UNLOCK_RAINBOW_BLOCK:
                 if (Global.country == "JP")
                 {
                     itemName = "レインボーブロック";
@@ -839,7 +839,7 @@ public class StageSelectManager : MonoBehaviour
 
                 OpenUnlockWindow("block_19_1", itemName, messageText);
                 break;
-            case 25:
+            case UNLOCK_SLOW_BLOCK:
                 if (Global.country == "JP")
                 {
                     itemName = "スローブロック";
@@ -855,7 +855,7 @@ public class StageSelectManager : MonoBehaviour
 
                 OpenUnlockWindow("block_21_1", itemName, messageText);
                 break;
-            case 5:
+            case UNLOCK_BOMB_BLOCK:
                 if (Global.country == "JP")
                 {
                     itemName = "爆弾ブロック";
@@ -871,7 +871,7 @@ public class StageSelectManager : MonoBehaviour
 
                 OpenUnlockWindow("block_16_1", itemName, messageText);
                 break;
-            case 10:
+            case UNLOCK_CROSS_BLOCK:
                 if (Global.country == "JP")
                 {
                     itemName = "クロスブロック";
@@ -887,7 +887,7 @@ public class StageSelectManager : MonoBehaviour
 
                 OpenUnlockWindow("block_14_1", itemName, messageText);
                 break;
-            case 50:
+            case difficultUnlockStage:
                 if (Global.country == "JP")
                 {
                     itemName = "スペシャルステージ開放！";

@@ -30,9 +30,7 @@ public class Utility : Singleton<Utility>
         // empty string if all are empty.
         get
         {
-            var result = string.Empty;
-
-            result = UserData.DeviceId;
+            var result = UserData.DeviceId;
             if (!string.IsNullOrEmpty(result))
             {
                 return result;
@@ -44,8 +42,7 @@ public class Utility : Singleton<Utility>
                 return result;
             }
 
-            result = PlayerPrefs.GetString(DeviceIdKey, string.Empty);
-            return result;
+            return PlayerPrefs.GetString(DeviceIdKey, string.Empty);
         }
     }
 
